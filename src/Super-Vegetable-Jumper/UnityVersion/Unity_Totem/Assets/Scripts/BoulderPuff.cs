@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BoulderPuff : MonoBehaviour 
+{
+    public Transform puff;
+
+}
