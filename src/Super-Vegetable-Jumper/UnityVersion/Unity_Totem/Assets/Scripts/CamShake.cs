@@ -26,6 +26,7 @@ public class CamShake : MonoBehaviour
         }
         else
         {
+            thisT.localPosition = basePos;
             shake = 0f;
         }
     }
