@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Play;
@@ -23,6 +24,7 @@ public class StartTests
         Assert.Contains("[countdown \"3...\"] score 0-0 | Player 1 (-3.0, 1.0) | Player 2 (3.0, 1.0) | totems 0-0 | music game", shown);
         Assert.Equal(new Color(1f, 0.4f, 0.4f, 1f), Player(1).GetComponent<SpriteRenderer>().color);
         Assert.Equal(new Color(0.4f, 0.4f, 1f, 1f), Player(2).GetComponent<SpriteRenderer>().color);
+        Assert.Equal(new[] { -9f, 9f }, All<Pickups>().Select(p => p.transform.position.x).OrderBy(x => x));
         Assert.Contains("[countdown \"2...\"]", Line("1"));
         Assert.Contains("[countdown \"1...\"]", Line("1"));
         Assert.Contains("[countdown \"GO!\"]", Line("1"));

@@ -38,5 +38,8 @@ public class TotemTests
         Assert.Contains("music end", Line("1"));
         Assert.Contains("[game over \"Player 1 wins!!!\"] score 5-1", Line("3.1"));
         Assert.Empty(All<ProjectileScript>());
+        bool[] spikes = All<SpikesTrap>().Select(s => s.GetComponent<Collider2D>().enabled).ToArray();
+        Line("20");
+        Assert.Equal(spikes, All<SpikesTrap>().Select(s => s.GetComponent<Collider2D>().enabled));
     }
 }

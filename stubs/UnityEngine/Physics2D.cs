@@ -84,26 +84,26 @@ namespace UnityEngine
         internal static void Step()
         {
             Collider2D[] colliders = Colliders();
+            HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
             Rigidbody2D[] bodies = Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).Where(rb => !rb.isKinematic).ToArray();
             foreach (Rigidbody2D rb in bodies)
             {
                 rb.velocity = rb.velocity + (new Vector2(0f, -9.81f * rb.gravityScale) + rb.force) * Time.deltaTime;
                 rb.force = Vector2.zero;
                 Collider2D own = colliders.FirstOrDefault(c => c.gameObject == rb.gameObject && !c.isTrigger);
-                float dx = Move(own, colliders, 0, rb.velocity.x * Time.deltaTime);
+                float dx = Move(own, colliders, 0, rb.velocity.x * Time.deltaTime, touching);
                 rb.stoppedX = dx != rb.velocity.x * Time.deltaTime;
                 rb.transform.position += new Vector3(dx, 0f, 0f);
-                float dy = Move(own, colliders, 1, rb.velocity.y * Time.deltaTime);
+                float dy = Move(own, colliders, 1, rb.velocity.y * Time.deltaTime, touching);
                 rb.stoppedY = dy != rb.velocity.y * Time.deltaTime;
                 rb.transform.position += new Vector3(0f, dy, 0f);
             }
-            HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Length; i++)
             {
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if (a.gameObject != b.gameObject && Counts(a, b) && Touch(a.Box(), b.Box()))
+                    if (a.gameObject != b.gameObject && Counts(a, b) && (touching.Contains((a, b)) || Touch(a.Box(), b.Box())))
                     {
                         touching.Add((a, b));
                         touching.Add((b, a));
@@ -150,7 +150,7 @@ namespace UnityEngine
             return a[0] < b[2] + Gap && b[0] < a[2] + Gap && a[1] < b[3] + Gap && b[1] < a[3] + Gap;
         }
 
-        static float Move(Collider2D own, Collider2D[] colliders, int axis, float d)
+        static float Move(Collider2D own, Collider2D[] colliders, int axis, float d, HashSet<(Collider2D, Collider2D)> touching)
         {
             if (own == null)
             {
@@ -158,20 +158,28 @@ namespace UnityEngine
             }
             float[] a = own.Box();
             int across = 1 - axis;
+            Collider2D by = null;
             foreach (Collider2D c in colliders.Where(c => !c.isTrigger && c.gameObject != own.gameObject))
             {
                 float[] b = c.Box();
                 if (a[across] < b[across + 2] - Gap && b[across] < a[across + 2] - Gap)
                 {
-                    if (d > 0f && b[axis] >= a[axis + 2] - Gap)
+                    if (d > 0f && b[axis] >= a[axis + 2] - Gap && b[axis] - a[axis + 2] <= d)
                     {
-                        d = Math.Min(d, b[axis] - a[axis + 2]);
+                        d = b[axis] - a[axis + 2];
+                        by = c;
                     }
-                    if (d < 0f && b[axis + 2] <= a[axis] + Gap)
+                    if (d < 0f && b[axis + 2] <= a[axis] + Gap && b[axis + 2] - a[axis] >= d)
                     {
-                        d = Math.Max(d, b[axis + 2] - a[axis]);
+                        d = b[axis + 2] - a[axis];
+                        by = c;
                     }
                 }
+            }
+            if (by != null)
+            {
+                touching.Add((own, by));
+                touching.Add((by, own));
             }
             return d;
         }
