@@ -66,7 +66,7 @@ namespace UnityEngine
             loading = true;
             Host.scenes[n]();
             loading = false;
-            foreach (GameObject g in objects.ToArray())
+            foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToArray())
             {
                 Awaken(g);
             }
