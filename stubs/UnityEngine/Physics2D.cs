@@ -98,12 +98,13 @@ namespace UnityEngine
                 rb.stoppedY = dy != rb.velocity.y * Time.deltaTime;
                 rb.transform.position += new Vector3(0f, dy, 0f);
             }
+            float[][] boxes = colliders.Select(c => c.Box()).ToArray();
             for (int i = 0; i < colliders.Length; i++)
             {
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if (a.gameObject != b.gameObject && Counts(a, b) && (touching.Contains((a, b)) || Touch(a.Box(), b.Box())))
+                    if (a.gameObject != b.gameObject && Counts(a, b) && (touching.Contains((a, b)) || Touch(boxes[i], boxes[j])))
                     {
                         touching.Add((a, b));
                         touching.Add((b, a));
