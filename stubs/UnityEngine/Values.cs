@@ -157,11 +157,6 @@ namespace UnityEngine
             return random.Next(min, max);
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get { return insideUnitSphere; }
-        }
-
         public static Vector3 insideUnitSphere
         {
             get

@@ -20,7 +20,6 @@ public class CamShake : MonoBehaviour
     {
         if (shake > 0)
         {
-            Vector2 Pos = Random.insideUnitCircle;
             thisT.localPosition = basePos + Random.insideUnitSphere * shakeAmount;
             shake -= Time.deltaTime * decreaseFactor;
         }
